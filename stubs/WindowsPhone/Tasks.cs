@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows;
 using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Tasks

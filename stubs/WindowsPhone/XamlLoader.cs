@@ -45,10 +45,10 @@ namespace System.Windows
             foreach (XAttribute attribute in element.Attributes())
             {
                 string name = attribute.Name.LocalName;
-                EventInfo handled = type.GetEvent(name);
-                PropertyInfo property = type.GetProperty(name);
                 if (attribute.IsNamespaceDeclaration || name.Contains(".") || attribute.Value.StartsWith("{"))
                     continue;
+                EventInfo handled = type.GetEvent(name);
+                PropertyInfo property = type.GetProperty(name);
                 if (attribute.Name == X + "Name")
                 {
                     names[attribute.Value] = target;
