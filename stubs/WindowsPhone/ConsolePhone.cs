@@ -64,8 +64,9 @@ namespace Microsoft.Phone
             foreach (string name in names)
             {
                 PropertyInfo property = target.GetType().GetProperty(name);
-                if (property != null && property.GetValue(target) != null)
-                    values += " " + name + "=\"" + property.GetValue(target) + "\"";
+                object value = property == null ? null : property.GetValue(target);
+                if (value != null)
+                    values += " " + name + "=\"" + value + "\"";
             }
             return values;
         }
