@@ -21,9 +21,20 @@ namespace Launchers_and_Choosers
         /// </summary>
         private static WriteableBitmap CapturedImage;
 
+        /// <summary>
+        /// Made and subscribed with the page, so a page made anew after the app was tombstoned while a
+        /// task was open still gets its photo.
+        /// </summary>
+        CameraCaptureTask cameraCaptureTask;
+        PhotoChooserTask photoChooserTask;
+
         public MainPage()
         {
             InitializeComponent();
+            cameraCaptureTask = new CameraCaptureTask();
+            cameraCaptureTask.Completed += new EventHandler<PhotoResult>(ctask_Completed);
+            photoChooserTask = new PhotoChooserTask();
+            photoChooserTask.Completed += new EventHandler<PhotoResult>(photoChooserTask_Completed);
         }
 
         // =================
@@ -92,10 +103,6 @@ namespace Launchers_and_Choosers
 
         private void btnTakePhoto_Click(object sender, RoutedEventArgs e)
         {
-            CameraCaptureTask cameraCaptureTask = new CameraCaptureTask();
-            // A new task and handler are made on every click, so each handler runs once for the
-            // photo taken from that click.
-            cameraCaptureTask.Completed += new EventHandler<PhotoResult>(ctask_Completed);
             cameraCaptureTask.Show();
         }
 
@@ -125,9 +132,6 @@ namespace Launchers_and_Choosers
         private void btnChoosePhoto_Click(object sender, RoutedEventArgs e)
         {
             // start a task to allow picture to be chosen
-            PhotoChooserTask photoChooserTask = new PhotoChooserTask();
-            photoChooserTask.Completed += new EventHandler<PhotoResult>(photoChooserTask_Completed);
-
             photoChooserTask.Show(); // returns immediately.  called when answer is given
         }
 
@@ -172,6 +176,7 @@ namespace Launchers_and_Choosers
                 // Closing flushes the stream; if SaveJpeg throws, this is skipped and the file
                 // stays open.
                 myFile.Close();
+                myStore.Dispose();
             }
         }
 

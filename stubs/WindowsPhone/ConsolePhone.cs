@@ -20,8 +20,9 @@ namespace Microsoft.Phone
         /// <summary>
         /// Launches app on the start page of its WMAppManifest.xml, then reads standard input a line
         /// at a time: a button's name taps it; "textBoxName text" types text into that box and
-        /// presses Enter. The end of input is the user leaving the app. Returns the exit code, 1
-        /// when an exception that no UnhandledException handler marked handled ended the app.
+        /// presses Enter; "tombstone" tombstones the app at each task from then on. The end of input
+        /// is the user leaving the app. Returns the exit code, 1 when an exception that no
+        /// UnhandledException handler marked handled ended the app.
         /// </summary>
         public static int Run(Application app)
         {
@@ -97,6 +98,8 @@ namespace Microsoft.Phone
                 ((Button)control).OnClick();
             else if (control is TextBox)
                 Type((TextBox)control, parts.Length > 1 ? parts[1] : "");
+            else if (line == "tombstone")
+                PhoneApplicationService.Current.Tombstones = true;
             else
                 Console.WriteLine(parts[0] + (control == null ? " isn't on the page" : " can't be tapped"));
         }

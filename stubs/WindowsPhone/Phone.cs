@@ -1,6 +1,7 @@
 // Stand-in for the Microsoft.Phone part of the Windows Phone 8 SDK, but for the tasks (Tasks.cs):
 // only what src/ uses, driven by the console phone (ConsolePhone.cs).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -9,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Navigation;
 using System.Xml.Linq;
+using Microsoft.Phone.Controls;
 
 namespace Microsoft.Phone
 {
@@ -101,6 +103,18 @@ namespace Microsoft.Phone.Shell
         }
 
         /// <summary>
+        /// Set by the console phone's "tombstone" line: from then on each task's screen tombstones
+        /// the app, and its page is made anew on return.
+        /// </summary>
+        internal bool Tombstones;
+
+        /// <summary>
+        /// The chooser of each type made last since the page was made, which a tombstoned app's
+        /// answer goes to.
+        /// </summary>
+        internal readonly Dictionary<Type, object> Choosers = new Dictionary<Type, object>();
+
+        /// <summary>
         /// Shows a task's screen: the app is deactivated while the screen is up, then activated again.
         /// </summary>
         internal void ShowTask(Action screen)
@@ -108,6 +122,11 @@ namespace Microsoft.Phone.Shell
             if (Deactivated != null)
                 Deactivated(this, new DeactivatedEventArgs());
             screen();
+            if (Tombstones)
+            {
+                Choosers.Clear();
+                PhoneApplicationFrame.Made.Content = Activator.CreateInstance(PhoneApplicationFrame.Made.Content.GetType());
+            }
             if (Activated != null)
                 Activated(this, new ActivatedEventArgs());
         }

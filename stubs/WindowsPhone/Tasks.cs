@@ -203,6 +203,7 @@ namespace Microsoft.Phone.Tasks
         internal ChooserBase(string asked)
         {
             this.asked = asked;
+            PhoneApplicationService.Current.Choosers[GetType()] = this;
         }
 
         public event EventHandler<TTaskEventArgs> Completed;
@@ -218,8 +219,13 @@ namespace Microsoft.Phone.Tasks
                 if (result.TaskResult == TaskResult.OK)
                     result.Take(answer);
             });
-            if (Completed != null)
-                Completed(this, result);
+            // A tombstoned app's answer goes to the chooser of this type that its new page made.
+            object chooser = this;
+            if (PhoneApplicationService.Current.Tombstones)
+                PhoneApplicationService.Current.Choosers.TryGetValue(GetType(), out chooser);
+            ChooserBase<TTaskEventArgs> completed = (ChooserBase<TTaskEventArgs>)chooser;
+            if (completed != null && completed.Completed != null)
+                completed.Completed(completed, result);
         }
     }
 

@@ -144,6 +144,14 @@ namespace Launchers_and_Choosers.Tests
             }
         }
 
+        [Fact]
+        public void APhotoTakenOrChosenWhileTheAppIsTombstonedReachesThePageMadeAnew()
+        {
+            string screen = Phone.Run("tombstone\nbtnTakePhoto\n" + Jpeg(480, 640) + "\nbtnChoosePhoto\n" + Jpeg(200, 320) + "\n", 0);
+
+            Assert.Equal(new[] { "imgPicture shows 480x640", "imgPicture shows 200x320" }, Shown(screen));
+        }
+
         private static string[] Shown(string screen)
         {
             return Regex.Matches(screen, @"imgPicture (shows \d+x\d+|is empty)").Cast<Match>().Select(match => match.Value).ToArray();
