@@ -32,7 +32,7 @@ namespace Launchers_and_Choosers
         {
             InitializeComponent();
             cameraCaptureTask = new CameraCaptureTask();
-            cameraCaptureTask.Completed += new EventHandler<PhotoResult>(ctask_Completed);
+            cameraCaptureTask.Completed += new EventHandler<PhotoResult>(cameraCaptureTask_Completed);
             photoChooserTask = new PhotoChooserTask();
             photoChooserTask.Completed += new EventHandler<PhotoResult>(photoChooserTask_Completed);
         }
@@ -110,7 +110,7 @@ namespace Launchers_and_Choosers
         /// Runs when the camera task returns. A cancel or a missing stream clears the shown picture
         /// instead of keeping the previous one.
         /// </summary>
-        void ctask_Completed(object sender, PhotoResult e)
+        void cameraCaptureTask_Completed(object sender, PhotoResult e)
         {
             if (e.TaskResult == TaskResult.OK && e.ChosenPhoto != null)
             {
