@@ -364,9 +364,7 @@ namespace Launchers_and_Choosers
         private bool Ethernet_Connected()
         {
             
-            NetworkInterfaceType networkConnection = NetworkInterface.NetworkInterfaceType;
-
-            if (networkConnection != NetworkInterfaceType.Ethernet)
+            if (NetworkInterface.NetworkInterfaceType != NetworkInterfaceType.Ethernet)
                 return false;
             else return true;
         }
